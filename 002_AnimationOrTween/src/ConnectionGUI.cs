@@ -33,6 +33,7 @@ public class ConnectionGUI : MonoBehaviour {
 			// A dedicated server takes its player limit from the "MaxPlayers" pref. Other hosts
 			// use 15.
 			Network.InitializeServer(NetworkManager.DedicatedServer ? PlayerPrefs.GetInt("MaxPlayers") : 15, listenPort, useNAT);
+			if (Network.peerType == NetworkPeerType.Server) MasterServer.RegisterHost(NetworkManager.MasterGameName, playerName);
 			if(NetworkManager.DedicatedServer == false) {
 				// Non-dedicated hosts tell every object the level is network-loaded.
 				foreach(GameObject gameObject in FindObjectsOfType(typeof(GameObject))) {

@@ -110,6 +110,7 @@ public class HealthController : MonoBehaviour {
 			}
 			
 			Health = Health - damageAfterShield;
+			SpawnFloatingText(damageAfterShield);
 			if (Health <= 0) {
 				Dead = true;	
 			} else {

@@ -2,41 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// GetItem switches on these values. A value with no case, including None, falls to the default and
-/// gets its enum name and the "Unknown" sprite.
-/// </summary>
-public enum ItemName {
-	None,
-	//Weapons
-	ShortSword_Rusty,
-	ShortSword_Bronze,	ShortSword_Iron,	ShortSword_Steel,
-	Scimitar_Bronze,	Scimitar_Iron,		Scimitar_Steel,
-	Hammer_Bronze,		Hammer_Iron,		Hammer_Steel,
-	Axe_Bronze,			Axe_Iron,			Axe_Steel,
-	Mace_Bronze,		Mace_Iron,			Mace_Steel,
-	//Unique
-	Gem_Encrusted_Scimitar,
-	Enchanted_Black_Mace,
-	Jade_Hammer_Of_Pestilence,
-	Arcane_Sabre_Of_Obliteration,	
-	Dark_Blade_Of_Searing,
-	Broken_Sabre_Of_The_Ancients,
-	Tarnished_Sabre_Of_The_Abyss,
-	Azure_Blade,
-	Ethereal_Blade,
-	//Shields
-	Round_Wooden,
-	Kite_Wooden,
-	Tower_Wooden,
-	//Armour
-	Armour_Plate_Bronze,
-	//Food
-	Apple,
-	Egg
-}
-
-
-/// <summary>
 /// A stat and the amount added to it. Items keep these in Bonuses.
 /// </summary>
 public struct StatBonus{
@@ -194,7 +159,7 @@ public class Item {
 			weapon.Price = 1250;
 			return weapon;
 		case ItemName.Tarnished_Sabre_Of_The_Abyss:
-			weapon = new Weapon(name, "Tarnished Sabre Of The Abysss", "Obsidian_Blue", WeaponType.Magic, 175f);
+			weapon = new Weapon(name, "Tarnished Sabre Of The Abyss", "Obsidian_Blue", WeaponType.Magic, 175f);
 			weapon.Colour = ItemColour.Blue;
 			weapon.Price = 1250;
 			return weapon;
@@ -206,7 +171,7 @@ public class Item {
 			weapon.Price = 1250;
 			return weapon;
 		case ItemName.Ethereal_Blade:
-			weapon = new Weapon(name, "Ethereal_Blade", "Thunderfury_Blue", WeaponType.Magic, 175f);
+			weapon = new Weapon(name, "Ethereal Blade", "Thunderfury_Blue", WeaponType.Magic, 175f);
 			weapon.Colour = ItemColour.Blue;
 			weapon.Price = 1250;
 			return weapon;

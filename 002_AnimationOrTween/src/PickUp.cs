@@ -58,7 +58,7 @@ public class PickUp : MonoBehaviour
 			}
 			else
 			{
-				GameObject.Find("HUD Message").GetComponent<HUDMessage>().ShowMessage("Invetory full");
+				GameObject.Find("HUD Message").GetComponent<HUDMessage>().ShowMessage("Inventory full");
 			}
 		}
 	}

@@ -56,6 +56,9 @@ public class PlayerController : MonoBehaviour {
         // Don't control the player if it's not mine
         if (!networkView.isMine) return;
 
+        // Health changed since the last refresh: rebuild the hearts
+        if (healthController.Health != lastHealth) RefreshHearts();
+
         // If we fall off tha land, respawn
         if (transform.position.y < -100) healthController.Respawn();
 
@@ -75,6 +78,12 @@ public class PlayerController : MonoBehaviour {
                 if (rollTimeSpan.TotalMilliseconds > 750) {
                     EndRoll();
                 }
+            }
+
+            // With no target, take the closest enemy (if any)
+            if (Targets.Count == 0) {
+                GameObject closest = FindClosestEnemy();
+                if (closest != null) Targets.Add(closest);
             }
 
             // If we have any targets:

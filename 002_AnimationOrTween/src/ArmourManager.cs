@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Player component that StatManager looks up; armour adds nothing yet.
+/// </summary>
+public class ArmourManager : MonoBehaviour {
+}
