@@ -41,6 +41,8 @@ public class NetworkManager : MonoBehaviour {
 
 	void SpawnPlayer () {
 		LocalPlayer = (GameObject)Network.Instantiate(PlayerPrefab, transform.position, Quaternion.identity, 0);
+		// The camera rig follows the player but must not turn with it.
+		LocalPlayer.transform.FindChild("Camera Rig").parent = null;
 	}
 
 	// Loads a tile scene on top of the world, once

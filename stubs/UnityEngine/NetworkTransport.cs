@@ -266,7 +266,6 @@ namespace UnityEngine
 		public static void Disconnect (int timeout)
 		{
 			generation++;
-			bool wasServer = _peerType == NetworkPeerType.Server;
 			lock (sync) {
 				if (listener != null) {
 					try { listener.Stop(); } catch (Exception) { }
@@ -282,8 +281,6 @@ namespace UnityEngine
 			serverPlayer = default(NetworkPlayer);
 			listenPort = 0;
 			_peerType = NetworkPeerType.Disconnected;
-			// A host that stops serving leaves the master server's list.
-			if (wasServer) MasterServer.UnregisterHost();
 		}
 
 		/// <summary>Disconnects everything and clears the state (Host.Reset).</summary>
