@@ -11,6 +11,7 @@ using Xunit;
 public class World : IDisposable
 {
 	public List<string> Log = new List<string> ();
+	public List<string> Levels = new List<string> ();
 	public string DataDir = Path.Combine (Path.GetTempPath (), "game-tests", Guid.NewGuid ().ToString ("N"));
 
 	public World (string scene = null)
@@ -20,6 +21,7 @@ public class World : IDisposable
 		Environment.SetEnvironmentVariable ("MASTER_SERVER_DIR", Path.Combine (DataDir, "master"));
 		Scenes.Register ();
 		Host.Logged += Log.Add;
+		Host.LevelLoaded += Levels.Add;
 		if (scene != null) Load (scene);
 	}
 
@@ -39,6 +41,8 @@ public class World : IDisposable
 		GameObject go = GameObject.Find (name);
 		Assert.True (go != null, name + " is not on screen");
 		Host.Click (go);
+		// A scene it opens loads at the end of this frame and starts in the next.
+		Host.Frame ();
 		Host.Frame ();
 	}
 
@@ -52,12 +56,13 @@ public class World : IDisposable
 
 	public void NoErrors ()
 	{
-		Assert.Empty (Log.Where (l => l.Contains ("Exception") || l.StartsWith ("Error")));
+		Assert.DoesNotContain (Log, l => l.Contains ("Exception") || l.StartsWith ("Error"));
 	}
 
 	public void Dispose ()
 	{
 		Host.Logged -= Log.Add;
+		Host.LevelLoaded -= Levels.Add;
 		Host.Reset ();
 	}
 }

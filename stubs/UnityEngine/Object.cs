@@ -134,14 +134,19 @@ namespace UnityEngine
 				Debug.LogError ("SendMessage " + methodName + " has no receiver!");
 		}
 
+		// A path "A/B" names B under a parent A; a leading '/' asks for A at the root.
 		public static GameObject Find (string name)
 		{
-			string[] path = name.Trim ('/').Split ('/');
+			string[] path = name.Split ('/');
 			foreach (GameObject g in Host.objects) {
-				if (g.destroyed || g.name != path[0] || (path.Length > 1 && g.transform.parent != null)) continue;
+				if (g.destroyed || !g.activeInHierarchy) continue;
 				Transform t = g.transform;
-				for (int i = 1; i < path.Length && t != null; i++) t = t.FindChild (path[i]);
-				if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
+				int i = path.Length - 1;
+				while (i >= 0 && t != null && t.name == path[i]) {
+					t = t.parent;
+					i--;
+				}
+				if (i < 0 || (i == 0 && path[0] == "" && t == null)) return g;
 			}
 			return null;
 		}
