@@ -52,6 +52,13 @@ public class World : IDisposable
 		Host.Frame ();
 	}
 
+	// Runs frames until done holds, for some seconds at most.
+	public void Until (Func<bool> done, float seconds)
+	{
+		for (float t = 0; t < seconds && !done (); t += 0.1f) Host.Run (0.1f);
+		Assert.True (done (), "still waiting after " + seconds + " s; log: " + string.Join (" | ", Log));
+	}
+
 	public GameObject Player { get { return Get<NetworkManager> ("Network Manager").LocalPlayer; } }
 
 	public void NoErrors ()
