@@ -212,6 +212,8 @@ namespace UnityEngine
 		Vector3 localPos;
 		Quaternion localRot = Quaternion.identity;
 		Vector3 scale = Vector3.one;
+		Vector3 hint;
+		Quaternion hintRotation;
 		Transform parentTransform;
 		internal List<Transform> children = new List<Transform> ();
 
@@ -232,7 +234,16 @@ namespace UnityEngine
 		}
 
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler (value); } }
-		public Vector3 localEulerAngles { get { return localRot.eulerAngles; } set { localRot = Quaternion.Euler (value); } }
+		// Angles read back as they were set while the rotation stays as they made it, as in Unity.
+		public Vector3 localEulerAngles {
+			get { return Same (hintRotation, localRot) ? hint : localRot.eulerAngles; }
+			set {
+				localRot = hintRotation = Quaternion.Euler (value);
+				hint = value;
+			}
+		}
+
+		static bool Same (Quaternion a, Quaternion b) { return a.x == b.x && a.y == b.y && a.z == b.z && a.w == b.w; }
 		public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation (value); } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
 		public Vector3 right { get { return rotation * Vector3.right; } }
