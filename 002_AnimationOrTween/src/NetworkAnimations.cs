@@ -53,17 +53,15 @@ public class NetworkAnimations : MonoBehaviour {
 	}
 
 	void Play (string clip) {
-		// No model yet, or no such clip: nothing to play
-		if (Model == null || Model.animation == null || string.IsNullOrEmpty(clip) || Model.animation[clip] == null) {
-			return;
+		// No model yet: nothing to play
+		if (Model != null) {
+			Model.animation.CrossFade(clip);
 		}
-		Model.animation.CrossFade(clip);
 	}
 
 	void StopAll () {
-		if (Model == null || Model.animation == null) {
-			return;
+		if (Model != null) {
+			Model.animation.Stop();
 		}
-		Model.animation.Stop();
 	}
 }
