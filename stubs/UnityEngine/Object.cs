@@ -18,8 +18,6 @@ namespace UnityEngine
 		public RequireComponent (Type type) { this.type = type; }
 	}
 
-	public class SerializeField : Attribute { }
-
 	public class Object
 	{
 		internal bool destroyed;
@@ -246,7 +244,6 @@ namespace UnityEngine
 		static bool Same (Quaternion a, Quaternion b) { return a.x == b.x && a.y == b.y && a.z == b.z && a.w == b.w; }
 		public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation (value); } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
 
 		// Setting the parent keeps the world position and rotation, as in Unity.
 		public Transform parent {
