@@ -50,8 +50,6 @@ public static class Program
 		reader.IsBackground = true;
 		reader.Start();
 
-		System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
-		double nextFrame = 0;
 		int waitFrames = 0;
 		while (true) {
 			if (waitFrames > 0) {
@@ -66,21 +64,14 @@ public static class Program
 				}
 			}
 
+			// One frame, kept to the wall clock: the scripts time cooldowns with DateTime.Now.
 			try {
-				Host.Frame(FrameTime);
+				Host.Run(FrameTime);
 			} catch (System.Exception e) {
 				System.Console.WriteLine("[error] " + e.GetType().Name + ": " + e.Message);
 			}
 			if (Host.Quitting)
 				break;
-
-			// Keep to the wall clock: the scripts time cooldowns with DateTime.Now.
-			nextFrame += FrameTime * 1000;
-			double now = clock.Elapsed.TotalMilliseconds;
-			if (nextFrame > now)
-				Thread.Sleep((int)(nextFrame - now));
-			else if (now - nextFrame > 200)
-				nextFrame = now;
 		}
 		return 0;
 	}
