@@ -41,10 +41,7 @@ namespace UnityEngine
 
 		public static Object Instantiate (Object original, Vector3 position, Quaternion rotation)
 		{
-			GameObject source = original as GameObject ?? ((Component)original).gameObject;
-			GameObject copy = Host.Clone (source, position, rotation);
-			if (original is GameObject) return copy;
-			return copy.GetComponent (original.GetType ());
+			return Host.Clone ((GameObject)original, position, rotation);
 		}
 
 		public static Object[] FindObjectsOfType (Type type)
