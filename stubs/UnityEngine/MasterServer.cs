@@ -1,10 +1,12 @@
 // Stand-in for Unity's legacy networking master server (MasterServer, HostData); not the engine.
 // The host list is one plain text file, hosts.txt, in the folder named by the environment
 // variable MASTER_SERVER_DIR (default: <temp>/masterserver), shared by every copy on this machine.
-// One line per host, tab-separated: gameType, gameName, ip, port, guid. The master server address
-// is kept and never dialled.
+// One line per host, tab-separated: gameType, gameName, ip, port, guid and the id of the process
+// that registered it; a host whose process has ended is left out, as the master server drops a host
+// whose connection has closed. The master server address is kept and never dialled.
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 
@@ -40,7 +42,16 @@ namespace UnityEngine
 		static List<string[]> Lines ()
 		{
 			if (!File.Exists (FilePath)) return new List<string[]> ();
-			return File.ReadAllLines (FilePath).Select (l => l.Split ('\t')).Where (f => f.Length == 5).ToList ();
+			return File.ReadAllLines (FilePath).Select (l => l.Split ('\t')).Where (f => f.Length == 6 && Running (f[5])).ToList ();
+		}
+
+		static bool Running (string processId)
+		{
+			try {
+				return !Process.GetProcessById (int.Parse (processId)).HasExited;
+			} catch (Exception) {
+				return false;
+			}
 		}
 
 		static void Write (IEnumerable<string[]> lines) { File.WriteAllLines (FilePath, lines.Select (f => string.Join ("\t", f))); }
@@ -51,7 +62,7 @@ namespace UnityEngine
 		public static void RegisterHost (string gameTypeName, string gameName)
 		{
 			List<string[]> lines = Lines ().Where (f => f[4] != processGuid).ToList ();
-			lines.Add (new[] { gameTypeName, gameName.Replace ('\t', ' '), "127.0.0.1", Network.ListenPort.ToString (), processGuid });
+			lines.Add (new[] { gameTypeName, gameName.Replace ('\t', ' '), "127.0.0.1", Network.ListenPort.ToString (), processGuid, Environment.ProcessId.ToString () });
 			Write (lines);
 		}
 

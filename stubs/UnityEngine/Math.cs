@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine's math types (not the engine): vectors, rotations, colours and
-// random numbers, with Unity's left-handed axes and its Z, X, Y order of Euler angles.
+// Stand-in for the Unity engine's math types (not the engine): vectors, rotations, Mathf, colours,
+// Rect and random numbers, with Unity's left-handed axes and its Z, X, Y order of Euler angles.
 using System;
 
 namespace UnityEngine
@@ -10,7 +10,6 @@ namespace UnityEngine
 		public Vector2 (float x, float y) { this.x = x; this.y = y; }
 		public float magnitude { get { return (float)Math.Sqrt (x * x + y * y); } }
 		public static Vector2 operator * (Vector2 a, float d) { return new Vector2 (a.x * d, a.y * d); }
-		public override string ToString () { return string.Format ("({0:0.00}, {1:0.00})", x, y); }
 	}
 
 	public struct Vector3
@@ -50,7 +49,6 @@ namespace UnityEngine
 		public static bool operator != (Vector3 a, Vector3 b) { return !(a == b); }
 		public override bool Equals (object o) { return o is Vector3 && this == (Vector3)o; }
 		public override int GetHashCode () { return x.GetHashCode () ^ y.GetHashCode () << 2 ^ z.GetHashCode () >> 2; }
-		public override string ToString () { return string.Format ("({0:0.00}, {1:0.00}, {2:0.00})", x, y, z); }
 	}
 
 	public struct Quaternion
@@ -163,16 +161,16 @@ namespace UnityEngine
 		public override string ToString () { return string.Format ("RGBA({0:0.000}, {1:0.000}, {2:0.000}, {3:0.000})", r, g, b, a); }
 	}
 
+	// The one text field has no place on a screen here, so a rect keeps nothing.
 	public struct Rect
 	{
-		public float x, y, width, height;
-		public Rect (float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
+		public Rect (float x, float y, float width, float height) { }
 	}
 
 	public static class Random
 	{
 		static System.Random rnd = new System.Random ();
-		// Floats include max; whole numbers leave it out, as in Unity.
+		// Floats from min up to but not reaching max; whole numbers leave max out, as in Unity.
 		public static float Range (float min, float max) { return min + (float)rnd.NextDouble () * (max - min); }
 		public static int Range (int min, int max) { return max <= min ? min : rnd.Next (min, max); }
 	}

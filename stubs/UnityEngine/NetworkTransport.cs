@@ -1,7 +1,8 @@
 // Stand-in for Unity's legacy networking transport (Network's connection side, NetworkPlayer,
 // NetworkPeerType, NetworkConnectionError); not the engine. A server listens on a TCP port on
-// 127.0.0.1 and a client dials it; only the TCP connect itself crosses between copies (no RPC
-// traffic). The proxy and NAT facilitator addresses are kept and never dialled.
+// 127.0.0.1 and a client dials it; only the connect, the server's one-byte answer (taken or full)
+// and the close cross between copies (no RPC traffic). The proxy and NAT facilitator addresses are
+// kept and never dialled.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -17,6 +18,7 @@ namespace UnityEngine
 	{
 		NoError = 0,
 		ConnectionFailed = 15,
+		TooManyConnectedPlayers = 18,
 		AlreadyConnectedToAnotherServer = -1,
 		CreateSocketOrThreadFailure = -2
 	}
@@ -49,15 +51,22 @@ namespace UnityEngine
 		// On a server the clients still connected; on a client the server.
 		public static NetworkPlayer[] connections {
 			get {
-				if (state == NetworkPeerType.Client) return new[] { player };
+				if (state == NetworkPeerType.Client) return new[] { Peer (server) };
 				lock (clients) {
-					// Nothing is ever sent, so a readable socket with no data has been closed.
-					foreach (TcpClient c in clients.Where (c => c.Client.Poll (0, SelectMode.SelectRead) && c.Client.Available == 0).ToList ()) {
-						c.Close ();
-						clients.Remove (c);
-					}
-					return clients.Select (c => player).ToArray ();
+					Prune ();
+					return clients.Select (Peer).ToArray ();
 				}
+			}
+		}
+
+		static NetworkPlayer Peer (TcpClient c) { return new NetworkPlayer { ipAddress = ((IPEndPoint)c.Client.RemoteEndPoint).Address.ToString () }; }
+
+		// Clients send nothing, so a readable socket with no data has been closed. Under the lock.
+		static void Prune ()
+		{
+			foreach (TcpClient c in clients.Where (c => c.Client.Poll (0, SelectMode.SelectRead) && c.Client.Available == 0).ToList ()) {
+				c.Close ();
+				clients.Remove (c);
 			}
 		}
 
@@ -79,7 +88,6 @@ namespace UnityEngine
 			maxConnections = connections;
 			state = NetworkPeerType.Server;
 			new Thread (() => Accept (l)) { IsBackground = true }.Start ();
-			Host.Post (() => Host.Broadcast ("OnServerInitialized", null));
 			return NetworkConnectionError.NoError;
 		}
 
@@ -89,8 +97,15 @@ namespace UnityEngine
 				while (true) {
 					TcpClient c = l.AcceptTcpClient ();
 					lock (clients) {
-						// Past the player limit the connection is closed at once.
-						if (clients.Count < maxConnections) clients.Add (c);
+						// The answer is 1 when taken; past the player limit it is 0 and the connection is closed.
+						Prune ();
+						bool taken = clients.Count < maxConnections;
+						try {
+							c.GetStream ().Write (new[] { (byte)(taken ? 1 : 0) }, 0, 1);
+						} catch (Exception) {
+							taken = false;
+						}
+						if (taken) clients.Add (c);
 						else c.Close ();
 					}
 				}
@@ -116,7 +131,8 @@ namespace UnityEngine
 			});
 		}
 
-		// Dials on another thread; a frame or more later scripts hear OnConnectedToServer or OnFailedToConnect.
+		// Dials on another thread; a frame or more later scripts hear OnConnectedToServer or
+		// OnFailedToConnect. Once a taken connection closes, this copy is Disconnected again.
 		static NetworkConnectionError BeginConnect (Func<TcpClient> dial)
 		{
 			if (state != NetworkPeerType.Disconnected) return NetworkConnectionError.AlreadyConnectedToAnotherServer;
@@ -124,20 +140,45 @@ namespace UnityEngine
 			state = NetworkPeerType.Connecting;
 			new Thread (() => {
 				TcpClient c = dial ();
+				NetworkConnectionError error = c == null ? NetworkConnectionError.ConnectionFailed : Answer (c);
 				Host.Post (() => {
 					if (attempt != generation) {
 						if (c != null) c.Close ();
-					} else if (c == null) {
+					} else if (error != NetworkConnectionError.NoError) {
+						if (c != null) c.Close ();
 						state = NetworkPeerType.Disconnected;
-						Host.Broadcast ("OnFailedToConnect", NetworkConnectionError.ConnectionFailed);
+						Host.Broadcast ("OnFailedToConnect", error);
 					} else {
 						server = c;
 						state = NetworkPeerType.Client;
 						Host.Broadcast ("OnConnectedToServer", null);
 					}
 				});
+				if (error != NetworkConnectionError.NoError) return;
+				// The server sends nothing more, so this read ends when either side closes.
+				try {
+					c.GetStream ().Read (new byte[1], 0, 1);
+				} catch (Exception) {
+				}
+				Host.Post (() => {
+					if (attempt == generation) Disconnect (0);
+				});
 			}) { IsBackground = true }.Start ();
 			return NetworkConnectionError.NoError;
+		}
+
+		// The server's answer: 1 taken, 0 full; none within 2 s is a failed connection.
+		static NetworkConnectionError Answer (TcpClient c)
+		{
+			byte[] answer = new byte[1];
+			try {
+				c.ReceiveTimeout = 2000;
+				int read = c.GetStream ().Read (answer, 0, 1);
+				c.ReceiveTimeout = 0;
+				if (read == 1) return answer[0] == 1 ? NetworkConnectionError.NoError : NetworkConnectionError.TooManyConnectedPlayers;
+			} catch (Exception) {
+			}
+			return NetworkConnectionError.ConnectionFailed;
 		}
 
 		static TcpClient Dial (string host, int port)

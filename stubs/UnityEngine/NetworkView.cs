@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine's legacy network views and RPCs (not the engine): an RPC calls the
 // [RPC] methods of that name on the view's object in this copy; nothing crosses between copies.
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 
@@ -19,7 +18,6 @@ namespace UnityEngine
 		public static bool operator != (NetworkViewID a, NetworkViewID b) { return a.id != b.id; }
 		public override bool Equals (object o) { return o is NetworkViewID && ((NetworkViewID)o).id == id; }
 		public override int GetHashCode () { return id; }
-		public override string ToString () { return "NetworkViewID " + id; }
 	}
 
 	public class NetworkView : Behaviour
@@ -35,7 +33,6 @@ namespace UnityEngine
 		public void RPC (string name, RPCMode mode, params object[] args)
 		{
 			if (mode == RPCMode.Others || mode == RPCMode.OthersBuffered) return;
-			if (mode == RPCMode.AllBuffered) Network.buffered.Add (new KeyValuePair<NetworkViewID, string> (id, name));
 			bool received = false;
 			foreach (MonoBehaviour b in gameObject.components.OfType<MonoBehaviour> ().ToList ()) {
 				for (Type t = b.GetType (); t != null; t = t.BaseType) {
@@ -54,9 +51,6 @@ namespace UnityEngine
 	public static partial class Network
 	{
 		internal static bool instantiating;
-		// Buffered calls, kept for players who would join later.
-		internal static List<KeyValuePair<NetworkViewID, string>> buffered = new List<KeyValuePair<NetworkViewID, string>> ();
-		static bool[] sending = new bool[32];
 		public static bool isMessageQueueRunning = true;
 
 		public static Object Instantiate (Object prefab, Vector3 position, Quaternion rotation, int group)
@@ -66,7 +60,8 @@ namespace UnityEngine
 		}
 
 		public static void Destroy (GameObject go) { Object.Destroy (go); }
-		public static void RemoveRPCs (NetworkViewID viewID) { buffered.RemoveAll (b => b.Key == viewID); }
-		public static void SetSendingEnabled (int group, bool enabled) { sending[group] = enabled; }
+		// RPCs reach only this copy, so there are no buffered calls to remove and no sending to turn off.
+		public static void RemoveRPCs (NetworkViewID viewID) { }
+		public static void SetSendingEnabled (int group, bool enabled) { }
 	}
 }

@@ -29,7 +29,6 @@ namespace UnityEngine
 		public static implicit operator bool (Object o) { return !IsNull (o); }
 		public override bool Equals (object o) { return this == o as Object; }
 		public override int GetHashCode () { return base.GetHashCode (); }
-		public override string ToString () { return name; }
 
 		public static void Destroy (Object obj) { if (!IsNull (obj)) Host.destroyQueue.Add (obj); }
 
@@ -60,8 +59,6 @@ namespace UnityEngine
 		string objectName;
 		public string tag = "Untagged";
 		public Transform transform;
-
-		public GameObject () : this ("New Game Object") { }
 
 		public GameObject (string name)
 		{
@@ -157,14 +154,13 @@ namespace UnityEngine
 		public GameObject gameObject { get; internal set; }
 		internal bool awoken, started;
 		public Transform transform { get { return gameObject.transform; } }
-		public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
-		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
+		public override string name { get { return gameObject.name; } }
+		public string tag { get { return gameObject.tag; } }
 		public NetworkView networkView { get { return gameObject.networkView; } }
 		public Animation animation { get { return gameObject.animation; } }
 		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem> (); } }
 		public T GetComponent<T> () where T : Component { return gameObject.GetComponent<T> (); }
 		public Component GetComponent (Type type) { return gameObject.GetComponent (type); }
-		public Component GetComponent (string type) { return gameObject.GetComponent (type); }
 		public void SendMessage (string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
 		{
 			gameObject.SendMessage (methodName, value, options);
@@ -206,16 +202,14 @@ namespace UnityEngine
 	{
 		Vector3 localPos;
 		Quaternion localRot = Quaternion.identity;
-		Vector3 scale = Vector3.one;
 		Vector3 hint;
 		Quaternion hintRotation;
 		Transform parentTransform;
 		internal List<Transform> children = new List<Transform> ();
 
 		public Vector3 localPosition { get { return localPos; } set { localPos = value; } }
-		public Quaternion localRotation { get { return localRot; } set { localRot = value; } }
-		public Vector3 localScale { get { return scale; } set { scale = value; } }
-		public Vector3 lossyScale { get { return parentTransform == null ? scale : Vector3.Scale (parentTransform.lossyScale, scale); } }
+		// Nothing scales objects here, so every scale is one.
+		public Vector3 lossyScale { get { return Vector3.one; } }
 		public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
 
 		public Vector3 position {
@@ -228,7 +222,7 @@ namespace UnityEngine
 			set { localRot = parentTransform == null ? value : Quaternion.Inverse (parentTransform.rotation) * value; }
 		}
 
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler (value); } }
+		public Vector3 eulerAngles { get { return rotation.eulerAngles; } }
 		// Angles read back as they were set while the rotation stays as they made it, as in Unity.
 		public Vector3 localEulerAngles {
 			get { return Same (hintRotation, localRot) ? hint : localRot.eulerAngles; }
@@ -275,14 +269,8 @@ namespace UnityEngine
 			return t;
 		}
 
-		public Vector3 TransformPoint (Vector3 p) { return position + rotation * Vector3.Scale (lossyScale, p); }
-
-		public Vector3 InverseTransformPoint (Vector3 p)
-		{
-			Vector3 local = Quaternion.Inverse (rotation) * (p - position);
-			Vector3 s = lossyScale;
-			return new Vector3 (local.x / s.x, local.y / s.y, local.z / s.z);
-		}
+		public Vector3 TransformPoint (Vector3 p) { return position + rotation * p; }
+		public Vector3 InverseTransformPoint (Vector3 p) { return Quaternion.Inverse (rotation) * (p - position); }
 
 		public Vector3 TransformDirection (Vector3 d) { return rotation * d; }
 
@@ -305,7 +293,6 @@ namespace UnityEngine
 			Transform t = (Transform)source;
 			localPos = t.localPos;
 			localRot = t.localRot;
-			scale = t.scale;
 		}
 	}
 }

@@ -73,9 +73,6 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Vector3 point;
-		public float distance;
-		public Collider collider;
-		public Transform transform { get { return collider.transform; } }
 	}
 
 	public static class Physics
@@ -102,7 +99,7 @@ namespace UnityEngine
 				if (!Slab (origin.x, d.x, min.x, max.x, ref near, ref far) || !Slab (origin.y, d.y, min.y, max.y, ref near, ref far) || !Slab (origin.z, d.z, min.z, max.z, ref near, ref far)) continue;
 				best = near;
 				found = true;
-				hit = new RaycastHit { point = origin + d * near, distance = near, collider = box };
+				hit = new RaycastHit { point = origin + d * near };
 			}
 			return found;
 		}

@@ -38,11 +38,10 @@ namespace UnityEngine
 	{
 		public Color color = Color.white;
 		Dictionary<string, float> floats = new Dictionary<string, float> ();
-		Dictionary<string, Color> colors = new Dictionary<string, Color> ();
 		public void SetFloat (string property, float value) { floats[property] = value; }
 		public float GetFloat (string property) { float f; return floats.TryGetValue (property, out f) ? f : 0; }
-		public void SetColor (string property, Color value) { colors[property] = value; }
-		public Color GetColor (string property) { Color c; return colors.TryGetValue (property, out c) ? c : Color.black; }
+		// Nothing reads a colour property back, and no renderer draws it.
+		public void SetColor (string property, Color value) { }
 	}
 
 	public static class RenderSettings
@@ -91,7 +90,6 @@ namespace UnityEngine
 
 		public AnimationState this[string name] { get { return states.FirstOrDefault (s => s.name == name); } }
 		public bool isPlaying { get { return states.Any (s => s.enabled); } }
-		public bool IsPlaying (string name) { AnimationState s = this[name]; return s != null && s.enabled; }
 
 		public bool Play (string name)
 		{
@@ -145,7 +143,7 @@ namespace UnityEngine
 		internal override void Tick (float deltaTime) { age += deltaTime; }
 	}
 
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+	public enum TextAnchor { MiddleCenter }
 
 	public class GUIStyleState
 	{
