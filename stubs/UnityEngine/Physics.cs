@@ -16,8 +16,8 @@ namespace UnityEngine
 		internal bool Live { get { return !destroyed && enabled && gameObject.activeInHierarchy; } }
 
 		// Axis-aligned box in world space.
-		internal Vector3 Min { get { return transform.position + Vector3.Scale (center, transform.lossyScale) - HalfSize; } }
-		internal Vector3 Max { get { return transform.position + Vector3.Scale (center, transform.lossyScale) + HalfSize; } }
+		internal Vector3 Min { get { return transform.position + center - HalfSize; } }
+		internal Vector3 Max { get { return transform.position + center + HalfSize; } }
 
 		internal bool Overlaps (Collider o)
 		{
@@ -30,12 +30,8 @@ namespace UnityEngine
 	{
 		public Vector3 size = Vector3.one;
 
-		internal override Vector3 HalfSize {
-			get {
-				Vector3 s = Vector3.Scale (size, transform.lossyScale) / 2;
-				return new Vector3 (System.Math.Abs (s.x), System.Math.Abs (s.y), System.Math.Abs (s.z));
-			}
-		}
+		// Every scale is one here (Transform.lossyScale).
+		internal override Vector3 HalfSize { get { return size / 2; } }
 	}
 
 	public class CharacterController : Collider
