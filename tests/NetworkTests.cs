@@ -31,6 +31,11 @@ public class NetworkTests
 			Assert.Equal (NetworkPeerType.Server, Network.peerType);
 			Assert.Null (w.Player);
 			Assert.Empty (GameObject.FindGameObjectsWithTag ("Player"));
+			// With no player, the stats screen has nothing to show.
+			w.Press (KeyCode.C);
+			Host.Frame ();
+			Assert.Equal (string.Empty, w.Text ("StatsLabel"));
+			w.NoErrors ();
 		}
 	}
 

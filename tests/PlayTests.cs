@@ -26,8 +26,15 @@ public class PlayTests
 			UnityEngine.Object.Destroy (w.Find ("Mob"));
 			Host.Frame ();
 
-			// Straight up from the joystick's centre is the camera's forward, at full force.
+			// Left alone, the joystick neither moves the player nor turns the camera.
+			Transform pivot = w.Find ("Pivot").transform;
+			Quaternion still = pivot.rotation;
 			Vector3 start = player.position;
+			Host.Run (0.2f);
+			Assert.Equal (still, pivot.rotation);
+			Assert.Equal (start, player.position);
+
+			// Straight up from the joystick's centre is the camera's forward, at full force.
 			Host.Mouse (100, 180, true);
 			Host.Run (0.5f);
 			Vector3 moved = player.position - start;
@@ -82,6 +89,8 @@ public class PlayTests
 			float before = cycle.slider;
 			Host.Run (0.2f);
 			float normal = cycle.slider - before;
+			// One step a frame, not one for each GUI event: 0.2 s of a 1440 s day.
+			Assert.InRange (normal * 1440, 0.18f, 0.22f);
 			Host.Hold (KeyCode.N, true);
 			Host.Frame ();
 			before = cycle.slider;
@@ -110,6 +119,15 @@ public class PlayTests
 			w.Player.transform.position = drop + new Vector3 (5, 0, 0);
 			Host.Frame ();
 			Assert.Null (w.Find ("PickUpButton"));
+			// A drop that appears while the button is hidden offers its item too.
+			GameObject other = (GameObject)UnityEngine.Object.Instantiate (w.Find ("Apple Drop"), drop + new Vector3 (0, 0, 6), Quaternion.identity);
+			Host.Frame ();
+			w.Player.transform.position = other.transform.position;
+			Host.Frame ();
+			Assert.NotNull (w.Find ("PickUpButton"));
+			UnityEngine.Object.Destroy (other);
+			w.Player.transform.position = drop + new Vector3 (5, 0, 0);
+			Host.Frame ();
 
 			while (bag.HasRoom) bag.AddToBag (Item.GetItem (ItemName.Egg));
 			w.Player.transform.position = drop;
@@ -117,6 +135,7 @@ public class PlayTests
 			w.Press (KeyCode.F);
 			Assert.Equal ("Inventory full", w.Text ("HUD Message"));
 			Assert.NotNull (w.Find ("Apple Drop"));
+			Assert.NotNull (w.Find ("PickUpButton"));
 
 			bag.RemoveFromBag (Item.GetItem (ItemName.Egg));
 			w.Player.transform.position = drop + new Vector3 (5, 0, 0);

@@ -98,7 +98,7 @@ public class CameraRelativeControlExtForWeb : MonoBehaviour {
 		camRot.x *= rotationSpeed.x;
 		camRot.y *= rotationSpeed.y;
 		// Make the rotation frame rate independant
-		camRot *= Time.deltaTime;
+		camRot *= Time.deltaTime * joystickSingle.outputForce;
 		
 		cameraPivot.Rotate(0, camRot.x , 0, Space.World);
 		cameraPivot.Rotate((camRot.y*-5) , 0, 0);

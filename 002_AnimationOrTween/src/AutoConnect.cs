@@ -68,7 +68,7 @@ public class AutoConnect : MonoBehaviour {
 		Debug.Log(data.gameName);
 		Network.useProxy = false;
 		Network.Connect(data.ip, data.port);
-		PlayerPrefs.SetString("LastIp", data.ip.ToString());
+		PlayerPrefs.SetString("LastIp", data.ip[0]);
 	}
 
 	void OnConnectedToServer ()

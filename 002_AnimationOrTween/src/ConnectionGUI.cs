@@ -34,7 +34,7 @@ public class ConnectionGUI : MonoBehaviour {
 			// use 15.
 			Network.InitializeServer(NetworkManager.DedicatedServer ? PlayerPrefs.GetInt("MaxPlayers") : 15, listenPort, useNAT);
 			if (Network.peerType == NetworkPeerType.Server) MasterServer.RegisterHost(NetworkManager.MasterGameName, playerName);
-			if(NetworkManager.DedicatedServer == false) {
+			if(NetworkManager.DedicatedServer == false && Network.peerType == NetworkPeerType.Server) {
 				// Non-dedicated hosts tell every object the level is network-loaded.
 				foreach(GameObject gameObject in FindObjectsOfType(typeof(GameObject))) {
 					gameObject.SendMessage("OnNetworkLoadedLevel", SendMessageOptions.DontRequireReceiver);

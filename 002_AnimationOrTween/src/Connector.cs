@@ -25,7 +25,7 @@ public class Connector : MonoBehaviour {
 		Network.useProxy = element.useNat;
 		// Connects by GUID rather than by IP.
 		Network.Connect(element.guid);
-		PlayerPrefs.SetString("LastIp", element.ip.ToString());
+		PlayerPrefs.SetString("LastIp", element.ip[0]);
 
 	}
 

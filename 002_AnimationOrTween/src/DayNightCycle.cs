@@ -65,8 +65,8 @@ public class DayNightCycle : MonoBehaviour {
 
 	void OnGUI () {
 
-		// Time advances once per OnGUI call, and Unity can call OnGUI more than once per frame.
-		UpdateTime();
+		// OnGUI is called for each event, so time advances only on the one repaint a frame.
+		if (Event.current.type == EventType.Repaint) UpdateTime();
 
 
 	}

@@ -15,7 +15,8 @@ public class Drop : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		pickUpButton = GameObject.Find("PickUpButton");
+		// CommonUI found the button while it was active; Find cannot see it once hidden.
+		pickUpButton = ((CommonUI)FindObjectOfType(typeof(CommonUI))).pickUpButton;
 		FindInventory();
 	}
 	

@@ -158,7 +158,7 @@ public class HealthController : MonoBehaviour {
 			}
 		}
 		var mob = gameObject.GetComponent<NetworkMob>();
-		attackerView.RPC("GiveKill", RPCMode.All, attackerViewId, mob.Level);
+		if (attackerView != null) attackerView.RPC("GiveKill", RPCMode.All, attackerViewId, mob.Level);
 	}
 	
 	private void SpawnFloatingText(float amount) {

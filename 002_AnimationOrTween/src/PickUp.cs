@@ -47,13 +47,11 @@ public class PickUp : MonoBehaviour
 		// The pickup works only while its label is shown; Start hides the label.
 		if (gameObject.activeSelf && transform.FindChild("Label").GetComponent<UILabel>().enabled)
 		{
-			// Hidden before adding, so it stays hidden even when the bag is full.
-			gameObject.SetActive(false);
-			
 			Drop d = ItemToPickUp.GetComponent<Drop>();
 			if (inventory.AddToBag(Item.GetItem(d.ItemName)))
 			{
-				// The drop is despawned only when AddToBag succeeds.
+				// The button is hidden and the drop despawned only when AddToBag succeeds.
+				gameObject.SetActive(false);
 				d.Despawn();
 			}
 			else

@@ -36,10 +36,10 @@ public class PlayerController : MonoBehaviour {
         // The model child is looked up on every copy, because RefreshHearts plays the hit
         // animation on it.
         model = transform.FindChild("player");
-        // HUD and component references are only filled for the owning copy; any path that reaches
-        // them on a remote copy would find them null.
+        // RefreshHearts reads the health controller, so every copy has it; HUD and the other
+        // references are only filled for the owning copy.
+        healthController = GetComponent<HealthController>();
         if (networkView.isMine) {
-            healthController = GetComponent<HealthController>();
             statManager = GetComponent<StatManager>();
 
             healthBar = GameObject.Find("Health Bar").GetComponent<UISlider>();
@@ -183,7 +183,7 @@ public class PlayerController : MonoBehaviour {
 
         if (Targets.Count > 0) {
             // Find enemy in front
-            Transform tar = ((GameObject)Targets[0]).transform;
+            Transform tar = ((GameObject)Targets[0] != null) ? ((GameObject)Targets[0]).transform : null;
             if (tar != null) 
                 if (tar.tag == "Enemy") {
                     Vector3 dir = (tar.position - this.transform.position).normalized;
@@ -205,6 +205,8 @@ public class PlayerController : MonoBehaviour {
     /// </summary>
     IEnumerator DeferredAttack(GameObject hit) {
         yield return new WaitForSeconds(0.1f);
+        // The target may have been destroyed during the delay
+        if (hit == null) yield break;
 
         NetworkView nv = hit.transform.gameObject.GetComponent<NetworkView>();
         float lowerBounds = 1.0f;

@@ -224,7 +224,7 @@ public class StatManager : MonoBehaviour {
 
         if (playerLevel < mobLevel) {
             if (mobLevel >= playerLevel + 3) returnColor = Color.red;
-            else if (mobLevel >= playerLevel + 1) returnColor = new Color(1, 0, 0, 1);
+            else if (mobLevel >= playerLevel + 1) returnColor = new Color(1, 0.5f, 0, 1);
             else returnColor = Color.yellow;
         }
         else if (playerLevel == mobLevel) {

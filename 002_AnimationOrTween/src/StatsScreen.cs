@@ -20,6 +20,7 @@ public class StatsScreen : MonoBehaviour
 		if (statManager == null)
 		{
 			FindStatManager();
+			if (statManager == null) return;
 		}
 		
 		// Dex and Wis are not listed; the text is rebuilt every frame.

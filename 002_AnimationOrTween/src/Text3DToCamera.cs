@@ -8,11 +8,11 @@ public class Text3DToCamera : MonoBehaviour
 	
 	void Start ()
 	{
-		if (_camera == null)
+		if (_Camera == null)
 		{
 			_Camera = GameObject.Find("Main Camera");
-			_camera = _Camera.transform;
 		}
+		_camera = _Camera.transform;
 		
 		// The rotation copied on the next line replaces this LookAt.
 		transform.LookAt(new Vector3(_camera.position.x, transform.position.y, _camera.position.z));

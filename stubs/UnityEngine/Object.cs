@@ -49,6 +49,11 @@ namespace UnityEngine
 			if (type == typeof (GameObject)) return live.ToArray<Object> ();
 			return live.SelectMany (g => g.components).Where (c => type.IsInstanceOfType (c)).ToArray<Object> ();
 		}
+
+		public static Object FindObjectOfType (Type type)
+		{
+			return FindObjectsOfType (type).FirstOrDefault ();
+		}
 	}
 
 	public class GameObject : Object

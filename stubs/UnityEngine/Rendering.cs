@@ -157,12 +157,21 @@ namespace UnityEngine
 		public TextAnchor alignment;
 	}
 
+	public enum EventType { KeyDown, Layout, Repaint }
+
+	// The event that OnGUI is being called for.
+	public class Event
+	{
+		public static Event current = new Event ();
+		public EventType type;
+	}
+
 	public static class GUI
 	{
-		// The one text field takes what was typed this frame; a backspace removes a character.
+		// The one text field takes what was typed this frame, in its key event; a backspace removes a character.
 		public static string TextField (Rect position, string text, int maxLength, GUIStyle style)
 		{
-			text = Input.Typed (text);
+			if (Event.current.type == EventType.KeyDown) text = Input.Typed (text);
 			return text.Length > maxLength ? text.Substring (0, maxLength) : text;
 		}
 	}
