@@ -34,12 +34,12 @@ public class HealthController : MonoBehaviour {
 	
 	public float TotalHealth {
 		get {
-			var health = MaxHealth;
+			var totalHealth = MaxHealth;
 			if (gameObject.tag == "Player") {
 				// for players, increase health for each level
-				health += (GetComponent<StatManager>().Level - 1) * 10;
+				totalHealth += (GetComponent<StatManager>().Level - 1) * 10;
 			}
-			return health;
+			return totalHealth;
 		}
 	}
 	

@@ -8,17 +8,17 @@ public class RotateContinuously : MonoBehaviour {
 	void Update() {
 		// One turn is 360°, so rpm × 360 / 60 = 6 × rpm degrees per second. At 10 rpm that is
 		// 60°/s.
-		float degreesPerSecond = 6.0f * RotationsPerMinute * Time.deltaTime;
+		float degreesThisFrame = 6.0f * RotationsPerMinute * Time.deltaTime;
 
 		switch(Axis) {
 			case RotationAxis.X:
-				transform.Rotate(degreesPerSecond, 0, 0);
+				transform.Rotate(degreesThisFrame, 0, 0);
 				break;
 			case RotationAxis.Y:
-				transform.Rotate(0, degreesPerSecond, 0);
+				transform.Rotate(0, degreesThisFrame, 0);
 				break;
 			case RotationAxis.Z:
-				transform.Rotate(0, 0, degreesPerSecond);
+				transform.Rotate(0, 0, degreesThisFrame);
 				break;
 			default:
 				break;

@@ -4,7 +4,7 @@ public class Text3DToCamera : MonoBehaviour
 {
 	public GameObject _Camera;
 	
-	private Transform _camera;
+	private Transform cameraTransform;
 	
 	void Start ()
 	{
@@ -12,11 +12,11 @@ public class Text3DToCamera : MonoBehaviour
 		{
 			_Camera = GameObject.Find("Main Camera");
 		}
-		_camera = _Camera.transform;
+		cameraTransform = _Camera.transform;
 		
 		// The rotation copied on the next line replaces this LookAt.
-		transform.LookAt(new Vector3(_camera.position.x, transform.position.y, _camera.position.z));
-		transform.rotation = _camera.rotation;
+		transform.LookAt(new Vector3(cameraTransform.position.x, transform.position.y, cameraTransform.position.z));
+		transform.rotation = cameraTransform.rotation;
 	}
 	
 	void Update ()
@@ -25,8 +25,8 @@ public class Text3DToCamera : MonoBehaviour
 		_Camera = GameObject.Find("Main Camera");
 		if (_Camera != null)
 		{
-			_camera = _Camera.transform;
-			transform.rotation = _camera.rotation;
+			cameraTransform = _Camera.transform;
+			transform.rotation = cameraTransform.rotation;
 		}
 	}
 }
