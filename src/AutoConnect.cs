@@ -62,7 +62,7 @@ public class AutoConnect : MonoBehaviour {
 			Application.LoadLevel(NetworkManager.StartScene);
 			return;
 		}
-		statusLabel.text = "Connecting to world " + ((int)attempt+1) + "...";
+		statusLabel.text = "Connecting to world " + (attempt+1) + "...";
 		connecting = true;
 		HostData data = officialServers[attempt];
 		Debug.Log(data.gameName);
@@ -73,7 +73,7 @@ public class AutoConnect : MonoBehaviour {
 
 	void OnConnectedToServer ()
 	{
-		statusLabel.text = "Entering world " + ((int)attempt+1) + "...";
+		statusLabel.text = "Entering world " + (attempt+1) + "...";
 		Application.LoadLevel(NetworkManager.StartScene);
 	}
 

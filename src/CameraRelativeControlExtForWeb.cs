@@ -75,7 +75,7 @@ public class CameraRelativeControlExtForWeb : MonoBehaviour {
 			velocity.y += Physics.gravity.y * Time.deltaTime;
 			// Only horizontal control is reduced in the air. With 0.25, a speed of 5 becomes 1.25.
 			movement.x *= inAirMultiplier;
-			movement.z *= inAirMultiplier;;
+			movement.z *= inAirMultiplier;
 		}
 		
 		

@@ -57,7 +57,7 @@ public class Drop : MonoBehaviour {
 	void FindInventory() {
 		GameObject[] Players = GameObject.FindGameObjectsWithTag("Player");
 		foreach(GameObject player in Players) {
-			NetworkView nw = player.GetComponent<NetworkView>() as NetworkView;
+			NetworkView nw = player.GetComponent<NetworkView>();
 			if(nw.isMine) {
 				inventory = player.GetComponent<Inventory>();
 			}

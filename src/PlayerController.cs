@@ -129,7 +129,7 @@ public class PlayerController : MonoBehaviour {
         levelLabel.text = statManager.Level.ToString();
         // Shows progress inside the current level: with PreviousLevel 200, NextLevel 600 and Exp
         // 400, the bar reads 0.5.
-        expBar.sliderValue = ((float)statManager.Exp - (float)statManager.PreviousLevel) / ((float)statManager.NextLevel - (float)statManager.PreviousLevel);
+        expBar.sliderValue = (float)(statManager.Exp - statManager.PreviousLevel) / (statManager.NextLevel - statManager.PreviousLevel);
     }
 
     /// <summary>
@@ -208,7 +208,7 @@ public class PlayerController : MonoBehaviour {
         // The target may have been destroyed during the delay
         if (hit == null) yield break;
 
-        NetworkView nv = hit.transform.gameObject.GetComponent<NetworkView>();
+        NetworkView nv = hit.GetComponent<NetworkView>();
         float lowerBounds = 1.0f;
         float upperBounds = statManager.GetAttackDamage();
 
@@ -216,7 +216,7 @@ public class PlayerController : MonoBehaviour {
         float damage = UnityEngine.Random.Range(lowerBounds, upperBounds);
         // Damage is a random float from 1 up to weapon damage plus level; our view ID goes with it
         // so the kill can be credited back through GiveKill.
-        nv.RPC("TakeDamage", RPCMode.All, nv.viewID, damage, base.networkView.viewID);
+        nv.RPC("TakeDamage", RPCMode.All, nv.viewID, damage, networkView.viewID);
     }
 
     GameObject FindClosestEnemy() {

@@ -4,9 +4,8 @@ public class ToggleHUD : MonoBehaviour
 {
 	void Start ()
 	{
-		bool showOnStart = false;
-		// The HUD therefore always starts shown.
-		showOnStart = true;
+		// The HUD always starts shown.
+		bool showOnStart = true;
 		
 		this.gameObject.SetActive(showOnStart);
 	}

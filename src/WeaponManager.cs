@@ -168,7 +168,6 @@ public class WeaponManager : MonoBehaviour {
         ShieldsObject = GetComponent<NetworkAnimations>().Model.GetComponent<WeaponReferences>().ShieldObject;
         switch (SelectedShield.ShieldType) {
             case ShieldType.Magic:
-                ItemName currWeaponItemName = SelectedWeapon.ItemName;
                 return ShieldsObject.transform.FindChild("Round Wooden").gameObject;
             case ShieldType.Kite_Wooden:
                 return ShieldsObject.transform.FindChild("Kite Wooden").gameObject;
