@@ -2,7 +2,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// The menus and scene changes (J1 to J4) and the scene helpers of the world (J21).
+// The menus and scene changes and the scene helpers of the world.
 public class MenuTests
 {
 	[Fact]

@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-// Hosting and joining worlds (J5 to J9), two copies on this machine.
+// Hosting and joining worlds, two copies on this machine.
 public class NetworkTests
 {
 	[Fact]

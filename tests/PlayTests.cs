@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-// Playing in the world (J10 to J20), through the world scene and its player.
+// Playing in the world, through the world scene and its player.
 public class PlayTests
 {
 	static Vector3 Flat (Vector3 v) { return new Vector3 (v.x, 0, v.z).normalized; }
